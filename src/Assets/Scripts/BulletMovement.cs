@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class BulletMovement : MonoBehaviour
+{
+    public float moveSpeed = 10;
+    
+    void Update()
+    {
+        transform.Translate(transform.forward * 10 * moveSpeed * Time.deltaTime);
+
+        if (Vector3.Distance(GameManager.instance.player.transform.position, transform.position) > 30)
+        {
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NumberShot : MonoBehaviour
+{
+    public bool rotating;
+    public bool rushing;
+    Vector3 targetDir;
+
+    GameObject player;
+    // Start is called before the first frame update
+    void Start()
+    {
+        player = GameObject.Find("Player");
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (rotating)
+        {
+            transform.Rotate(0, 0, 500 * Time.deltaTime);
+        }
+        if (rushing)
+        {
+            transform.position = Vector3.MoveTowards(transform.position, targetDir, 0.3f);
+        }
+    }
+    public void Activate()
+    {
+        gameObject.transform.parent = null;
+        StartCoroutine(RotateToShoot());
+    }
+
+    public IEnumerator RotateToShoot()
+    {
+        rotating = true;
+        yield return new WaitForSeconds(1.5f);
+        targetDir = player.transform.position;
+        gameObject.GetComponent<SelfDestruct>().enabled = true;
+        rushing = true;
+    }
+}
