@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         public static Color red => new Color(1, 0, 0, 1);
         public static Color white => new Color(1, 1, 1, 1);
+        public override string ToString() => $"rgba({r:0.##}, {g:0.##}, {b:0.##}, {a:0.##})";
     }
 
     public struct Vector3

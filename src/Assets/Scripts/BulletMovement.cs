@@ -6,7 +6,7 @@ public class BulletMovement : MonoBehaviour
     
     void Update()
     {
-        transform.Translate(transform.forward * 10 * moveSpeed * Time.deltaTime);
+        transform.Translate(Vector3.forward * 10 * moveSpeed * Time.deltaTime);
 
         if (Vector3.Distance(GameManager.instance.player.transform.position, transform.position) > 30)
         {
