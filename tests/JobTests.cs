@@ -168,14 +168,16 @@ public class JobTests : Game
     public void PauseStopsTimeAndMusicAndContinueGoesOn()
     {
         gm.OnStartButtonPress(scene.startButton);
+        var word = Spawn("Word", new Vector3(5, 0, 10));
         Run(0.3f);
         var bullet = Assert.Single(Live("Bullet(Clone)"));
-        var (at, samples, time) = (bullet.transform.position, music.timeSamples, Time.time);
+        var (at, wordAt, samples, time) = (bullet.transform.position, word.transform.position, music.timeSamples, Time.time);
         gm.PauseButton();
         Assert.False(gm.pauseButton.activeSelf);
         Assert.True(gm.continueButton.activeSelf);
         Run(1);
-        Assert.Equal((at, samples, time, 1), (bullet.transform.position, music.timeSamples, Time.time, Live("Bullet(Clone)").Count));
+        Assert.Equal((at, wordAt, samples, time, 1),
+            (bullet.transform.position, word.transform.position, music.timeSamples, Time.time, Live("Bullet(Clone)").Count));
         gm.PauseButton();
         Assert.True(gm.pauseButton.activeSelf);
         Assert.False(gm.continueButton.activeSelf);

@@ -14,7 +14,7 @@ public class MoveTowardsScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.position = Vector3.MoveTowards(transform.position, GameManager.instance.player.transform.position, 0.1f);
+        transform.position = Vector3.MoveTowards(transform.position, GameManager.instance.player.transform.position, 0.1f * Time.timeScale);
       
         transform.LookAt(GameManager.instance.player.transform.position);
 

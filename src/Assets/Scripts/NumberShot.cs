@@ -24,7 +24,7 @@ public class NumberShot : MonoBehaviour
         }
         if (rushing)
         {
-            transform.position = Vector3.MoveTowards(transform.position, targetDir, 0.3f);
+            transform.position = Vector3.MoveTowards(transform.position, targetDir, 0.3f * Time.timeScale);
         }
     }
     public void Activate()

@@ -21,8 +21,8 @@ public class SquashBehaviour : MonoBehaviour
         fadeColor = new Color(1, 1, 1, speed * 3);
         if (hostile)
         {
-            transform.GetChild(0).transform.Translate(Vector3.right * speed);
-            transform.GetChild(1).transform.Translate(Vector3.left * speed);
+            transform.GetChild(0).transform.Translate(Vector3.right * speed * Time.timeScale);
+            transform.GetChild(1).transform.Translate(Vector3.left * speed * Time.timeScale);
         }
         else
         {
