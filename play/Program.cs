@@ -52,11 +52,11 @@ void Show()
     foreach (var shown in Engine.Live().Where(g => g.transform.parent == null))
     {
         var sprite = shown.GetComponentInChildren<SpriteRenderer>();
-        var material = shown.GetComponent<Renderer>()?.material;
+        var renderer = shown.GetComponent<Renderer>();
         Console.WriteLine($"  {shown.name} {shown.transform.position}"
             + (shown.transform.localScale != new Vector3(1, 1, 1) ? $" scale {shown.transform.localScale}" : "")
             + (sprite != null && sprite.color != Color.white ? $" {sprite.color}" : "")
-            + (material != null && !(shown.GetComponent<Renderer>() is SpriteRenderer)
-                ? $" offset {material.mainTextureOffset.y:0.00} gloss {material.GetFloat("_Glossiness"):0.00}" : ""));
+            + (renderer != null && !(renderer is SpriteRenderer)
+                ? $" offset {renderer.material.mainTextureOffset.y:0.00} gloss {renderer.material.GetFloat("_Glossiness"):0.00}" : ""));
     }
 }
