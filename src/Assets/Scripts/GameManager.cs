@@ -71,9 +71,9 @@ public class GameManager : MonoBehaviour
     public void SetupGame()
     {
         playerHP = 3;
-        foreach (GameObject ss in healthBar)
+        foreach (GameObject segment in healthBar)
         {
-            ss.SetActive(true);
+            segment.SetActive(true);
         }
         sampleIndex = 0;
     }
@@ -203,9 +203,9 @@ public class GameManager : MonoBehaviour
         GameObject[] enemies = GameObject.FindGameObjectsWithTag("Hostile");
         score = 0;
         scoreText.text = " ";
-        foreach (GameObject child in enemies)
+        foreach (GameObject enemy in enemies)
         {
-            Destroy(child);
+            Destroy(enemy);
         }
 
     }
@@ -218,9 +218,9 @@ public class GameManager : MonoBehaviour
     public void PrepareLightSpeed()
     {
         GameObject[] bullets = GameObject.FindGameObjectsWithTag("Bullet");
-        foreach (GameObject child in bullets)
+        foreach (GameObject bullet in bullets)
         {
-            Destroy(child);
+            Destroy(bullet);
         }
         StopCoroutine(shootRoutine);
         backgroundScrollSpeed = 0.04f;

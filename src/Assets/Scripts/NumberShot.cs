@@ -6,7 +6,7 @@ public class NumberShot : MonoBehaviour
 {
     public bool rotating;
     public bool rushing;
-    Vector3 targetDir;
+    Vector3 targetPos;
 
     GameObject player;
     // Start is called before the first frame update
@@ -24,7 +24,7 @@ public class NumberShot : MonoBehaviour
         }
         if (rushing)
         {
-            transform.position = Vector3.MoveTowards(transform.position, targetDir, 0.3f * Time.timeScale);
+            transform.position = Vector3.MoveTowards(transform.position, targetPos, 0.3f * Time.timeScale);
         }
     }
     public void Activate()
@@ -37,7 +37,7 @@ public class NumberShot : MonoBehaviour
     {
         rotating = true;
         yield return new WaitForSeconds(1.5f);
-        targetDir = player.transform.position;
+        targetPos = player.transform.position;
         gameObject.GetComponent<SelfDestruct>().enabled = true;
         rushing = true;
     }
