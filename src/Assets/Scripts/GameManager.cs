@@ -290,7 +290,7 @@ public class GameManager : MonoBehaviour
     public void AddScore(int scoreIndex, Transform location)
     {
         score += scores[scoreIndex];
-        scoreText.text = string.Empty + score;
+        scoreText.text = score.ToString();
         Instantiate(scoreSprites[scoreIndex],location.position, scoreSprites[scoreIndex].transform.rotation);
     }
 }
