@@ -1,10 +1,10 @@
-// One test a job of ../shared/jobs.md, each followed by the rules its job rests on.
+// One test for each thing the game does, each followed by the rules it rests on.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests : Game
+public class GameTests : Game
 {
     [Fact]
     public void StartingARunPlaysTheMusicAndFiresThreeBulletsThenADoubleOne()
